@@ -1,0 +1,71 @@
+using UnityEngine;
+
+public class Pizza : MonoBehaviour {
+	
+	public GameObject ScreenScore;
+	public GameObject ScreenScore1;
+	public AudioClip Sound_pizzaDeath;
+	
+	private Transform cameraTransform;
+	
+	public float rotationObject;
+	public float rotationObject1;
+	public float forrightSpeed;
+	public float forwardSpeed;
+	public float forleftSpeed;
+	
+	// Use this for initialization
+	void Start () {
+		cameraTransform = Camera.main.transform;
+
+		rotationObject = Random.Range(1f,500f);
+		rotationObject1 = Random.Range(1f,500f);
+		forwardSpeed = Random.Range(230f,260f);
+		forrightSpeed = Random.Range(30f,100f);
+		forleftSpeed = Random.Range(30f,100f);
+
+		// Items more than 1 unit off centre are pushed back toward it. Near the centre, opposite
+		// random pushes leave a small drift.
+		if(transform.position.x > cameraTransform.position.x + 1f)
+		{
+			rigidbody2D.AddForce(-Vector2.right * forrightSpeed);
+			rigidbody2D.AddForce(Vector2.up * forwardSpeed);
+		}
+		if(transform.position.x < cameraTransform.position.x - 1f)
+		{
+			rigidbody2D.AddForce(Vector2.right * forrightSpeed);
+			rigidbody2D.AddForce(Vector2.up * forwardSpeed);
+		}
+		if(transform.position.x < cameraTransform.position.x + 1f && transform.position.x > cameraTransform.position.x - 1f)
+		{
+			rigidbody2D.AddForce(Vector2.right * forrightSpeed);
+			rigidbody2D.AddForce(-Vector2.right * forleftSpeed);
+			rigidbody2D.AddForce(Vector2.up * forwardSpeed);
+		}
+	}
+	void Update()
+	{
+		// Net spin is the difference of the two random rates.
+		transform.RotateAround(transform.position, Vector3.forward, rotationObject * Time.fixedDeltaTime); 
+		transform.RotateAround(transform.position, -Vector3.forward, rotationObject1 * Time.fixedDeltaTime); 
+
+		// Removed 3 units below the camera centre, one less than the fruits.
+		if(transform.position.y < cameraTransform.position.y - 3)
+		{
+			Destroy(gameObject);
+		}
+	}
+	//Chức năng bắt sự kiện chạm đụng Pizza.
+	public void OnMouseDown() {
+		if (Time.timeScale == 1) {
+			// Destroy takes effect after this frame, so the position below is still valid.
+			Destroy(gameObject);
+			// Scores only through ControlPlayer; ControlPlayerScore gets nothing.
+			ControlPlayer.PizzaAddPoint();
+			AudioSource.PlayClipAtPoint(Sound_pizzaDeath,transform.position);
+			Vector3 pointIns = transform.position;
+			Instantiate(ScreenScore, pointIns, Quaternion.identity);
+			Instantiate(ScreenScore1, pointIns, Quaternion.identity);
+		}
+	}
+}
