@@ -42,24 +42,24 @@ public class LevelClassic : MonoBehaviour {
 			AudioSource.PlayClipAtPoint(StartFruit,transform.position);
 			Instantiate(coin[randArrayindex],spawnPosition, spawnRotation);
 			// The gap shrinks with round time: 6 to 7 s up to 45 s, down to 0.7 to 1 s past 300 s.
-			// The bands are disjoint, so one wait runs per item.
+			// Only the band that the time is in at the spawn waits, so one wait runs per item.
 			if(level.timegame <= 45f)
 			{
 				yield return new WaitForSeconds(Random.Range(6f,7f));
 			}
-			if(level.timegame <= 90f && level.timegame > 45f)
+			else if(level.timegame <= 90f && level.timegame > 45f)
 			{
 				yield return new WaitForSeconds(Random.Range(4f,5f));
 			}
-			if(level.timegame <= 180f && level.timegame > 90f)
+			else if(level.timegame <= 180f && level.timegame > 90f)
 			{
 				yield return new WaitForSeconds(Random.Range(2f,3f));
 			}
-			if(level.timegame > 180f && level.timegame <= 300f)
+			else if(level.timegame > 180f && level.timegame <= 300f)
 			{
 				yield return new WaitForSeconds(Random.Range(1f,2f));
 			}
-			if(level.timegame > 300f)
+			else if(level.timegame > 300f)
 			{
 				yield return new WaitForSeconds(Random.Range(0.7f,1f));
 			}

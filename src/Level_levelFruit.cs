@@ -48,15 +48,15 @@ public class Level_levelFruit : MonoBehaviour {
 			{
 				yield return new WaitForSeconds(Random.Range(30f,90f));
 			}
-			if(bomLevel.scorelevel >= 6400 && bomLevel.scorelevel < 15100)
+			else if(bomLevel.scorelevel >= 6400 && bomLevel.scorelevel < 15100)
 			{
 				yield return new WaitForSeconds(Random.Range(3f,3.5f));
 			}
-			if(bomLevel.scorelevel >= 15100 && bomLevel.scorelevel < 29700)
+			else if(bomLevel.scorelevel >= 15100 && bomLevel.scorelevel < 29700)
 			{
 				yield return new WaitForSeconds(Random.Range(1f,1.5f));
 			}
-			if(bomLevel.scorelevel >= 29700)
+			else if(bomLevel.scorelevel >= 29700)
 			{
 				yield return new WaitForSeconds(Random.Range(0.7f,1f));
 			}
