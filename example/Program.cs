@@ -105,7 +105,7 @@ public static class GameScene {
 		var ads = AdmobHandler.admob;
 		string status = $"level {Application.loadedLevelName} | {hud.scoreLabel.text} | time {hud.timeLabel.text} | {hud.txt_hightScore.text} | hearts {new[] { hud.health, hud.health1, hud.health2 }.Count(h => h.activeSelf)}"
 			+ $" | game over {Shown(hud.GameOverLabel)} ({hud.scoreGameOver.text}) | pause {Shown(hud.pausse)} | time scale {Time.timeScale.ToString(CultureInfo.InvariantCulture)} | bong_den {Shown(hud.bong_den)}, BG_bong_den {Shown(hud.BG_bong_den)}"
-			+ $"\nHUD score {ControlPlayerScore.scorepoints}, ControlPlayer score {ControlPlayer.scorepoints}, scorelevel {GameScene.Find("ControlPlayer")?.GetComponent<ControlPlayer>().scorelevel}"
+			+ $"\nHUD score {ControlPlayerScore.scorepoints}, ControlPlayer score {ControlPlayer.scorepoints}, scorelevel {Find("ControlPlayer")?.GetComponent<ControlPlayer>().scorelevel}"
 			+ $" | ads: {ads.interstitialsRequested} interstitials requested, {ads.interstitialsShown} shown, {ads.bannersShown} banners"
 			+ $"\nsounds: {string.Join(", ", AudioSource.played.Select(c => c.name))}\nitems: {string.Join(", ", items)}";
 		AudioSource.played.Clear();
@@ -118,8 +118,7 @@ public static class GameScene {
 		string line;
 		while ((line = System.Console.ReadLine()) != null) {
 			var words = line.Trim().Split(' ', 2);
-			float seconds;
-			if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+			if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
 				Engine.Run(seconds);
 			else if (words[0] == "tap" && words.Length == 2) {
 				var target = Find(words[1]);
