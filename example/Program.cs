@@ -112,9 +112,11 @@ public static class GameScene {
 		return status;
 	}
 
+	const string Help = "commands: wait S, tap NAME, menu, play";
+
 	static void Main() {
 		var hud = Build();
-		System.Console.WriteLine("commands: wait S, tap NAME, menu, play");
+		System.Console.WriteLine(Help);
 		string line;
 		while ((line = System.Console.ReadLine()) != null) {
 			var words = line.Trim().Split(' ', 2);
@@ -133,7 +135,7 @@ public static class GameScene {
 			else if (words[0] == "play")
 				hud = Build();
 			else {
-				System.Console.WriteLine("commands: wait S, tap NAME, menu, play");
+				System.Console.WriteLine(Help);
 				continue;
 			}
 			System.Console.WriteLine(Status(hud));

@@ -182,17 +182,24 @@ namespace UnityEngine {
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { played.Add(clip); }
 	}
 
-	// Kept as key=value lines in a plain file, so a later run sees them.
+	// Kept as key=value lines in a plain file, so a later run sees them; read once for each path.
 	public static class PlayerPrefs {
 		public static string path = "playerprefs.txt";
+		static string loadedPath;
+		static Dictionary<string, int> prefs;
 
-		static Dictionary<string, int> Load() => File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new Dictionary<string, int>();
+		static Dictionary<string, int> Load() {
+			if (loadedPath != path) {
+				prefs = File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new Dictionary<string, int>();
+				loadedPath = path;
+			}
+			return prefs;
+		}
 
 		public static int GetInt(string key) => Load().TryGetValue(key, out int value) ? value : 0;
 
 		public static void SetInt(string key, int value) {
-			var prefs = Load();
-			prefs[key] = value;
+			Load()[key] = value;
 			File.WriteAllLines(path, prefs.Select(p => p.Key + "=" + p.Value));
 		}
 	}
