@@ -45,8 +45,8 @@ public class Fruit_lon : MonoBehaviour {
 	void Update()
 	{
 		// Net spin is the difference of the two random rates.
-		transform.RotateAround(transform.position, Vector3.forward, rotationObject * Time.fixedDeltaTime); 
-		transform.RotateAround(transform.position, -Vector3.forward, rotationObject1 * Time.fixedDeltaTime); 
+		transform.RotateAround(transform.position, Vector3.forward, rotationObject * Time.deltaTime); 
+		transform.RotateAround(transform.position, -Vector3.forward, rotationObject1 * Time.deltaTime); 
 
 		// Removed 4 units below the camera centre.
 		if(transform.position.y < cameraTransform.position.y - 4)

@@ -46,8 +46,8 @@ public class Pizza : MonoBehaviour {
 	void Update()
 	{
 		// Net spin is the difference of the two random rates.
-		transform.RotateAround(transform.position, Vector3.forward, rotationObject * Time.fixedDeltaTime); 
-		transform.RotateAround(transform.position, -Vector3.forward, rotationObject1 * Time.fixedDeltaTime); 
+		transform.RotateAround(transform.position, Vector3.forward, rotationObject * Time.deltaTime); 
+		transform.RotateAround(transform.position, -Vector3.forward, rotationObject1 * Time.deltaTime); 
 
 		// Removed 3 units below the camera centre, one less than the fruits.
 		if(transform.position.y < cameraTransform.position.y - 3)

@@ -46,8 +46,8 @@ public class Spectre_MouseDown : MonoBehaviour {
 	void Update()
 	{
 		// Two opposite random spins; the net turn is their difference, e.g. 400 and 150 give 250.
-		transform.RotateAround(transform.position, Vector3.forward, rotationObject * Time.fixedDeltaTime); 
-		transform.RotateAround(transform.position, -Vector3.forward, rotationObject1 * Time.fixedDeltaTime); 
+		transform.RotateAround(transform.position, Vector3.forward, rotationObject * Time.deltaTime); 
+		transform.RotateAround(transform.position, -Vector3.forward, rotationObject1 * Time.deltaTime); 
 
 		// Removed once it falls 3 units below the camera centre.
 		if(transform.position.y < cameraTransform.position.y - 3)
