@@ -131,7 +131,7 @@ public class ControlPlayerScore : MonoBehaviour {
 		}
 		timegame += Time.deltaTime;
 		// Rounded to whole seconds, e.g. 12.6 shows "13".
-		timeLabel.text = string.Empty+timegame.ToString("0");
+		timeLabel.text = timegame.ToString("0");
 		
 		scoreLabel.text = "Score: " + scorepoints.ToString();
 		scoreGameOver.text = "Score: "+scorepoints.ToString();
