@@ -1,4 +1,4 @@
-// The jobs of ../shared/jobs.md, played on the scene that the example builds. One class: the scripts
+// What the game does, played on the scene that the example builds. One class: the scripts
 // keep static state, so the tests must not run in parallel.
 using System.IO;
 using System.Linq;
